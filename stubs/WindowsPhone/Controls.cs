@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Media;
+using System.Windows.Media.Imaging;
 using System.Windows.Navigation;
 using System.Xml.Linq;
 using Microsoft.Phone.Shell;
@@ -84,10 +85,35 @@ namespace System.Windows.Controls
 
     public class Image : FrameworkElement
     {
-        public ImageSource Source { get; set; }
+        ImageSource source;
         public Stretch Stretch { get; set; } = Stretch.Uniform;
         public event RoutedEventHandler ImageOpened;
         public event EventHandler<ExceptionRoutedEventArgs> ImageFailed;
+
+        public ImageSource Source
+        {
+            get => source;
+            set
+            {
+                source = value;
+                if (value is BitmapImage { UriSource: not null } bitmap) Open(bitmap);
+            }
+        }
+
+        // The picture comes asynchronously: ImageOpened once it is decoded, ImageFailed where it can't be.
+        async void Open(BitmapImage bitmap)
+        {
+            try
+            {
+                await bitmap.Load();
+            }
+            catch (Exception e)
+            {
+                ImageFailed?.Invoke(this, new ExceptionRoutedEventArgs(e));
+                return;
+            }
+            ImageOpened?.Invoke(this, new RoutedEventArgs());
+        }
     }
 }
 

@@ -2,7 +2,10 @@
 // XNA's media library (Microsoft.Xna.Framework.Media), only as far as src/ uses them.
 using System;
 using System.IO;
+using System.Net.Http;
+using System.Threading.Tasks;
 using System.Windows;
+using SkiaSharp;
 
 namespace System.Windows.Media
 {
@@ -21,14 +24,23 @@ namespace System.Windows.Media.Imaging
 {
     public class BitmapSource : ImageSource
     {
-        public int PixelWidth { get; protected set; }
-        public int PixelHeight { get; protected set; }
+        internal SKBitmap Bitmap { get; set; }
+        public int PixelWidth => Bitmap?.Width ?? 0;
+        public int PixelHeight => Bitmap?.Height ?? 0;
     }
 
     public class BitmapImage : BitmapSource
     {
+        static readonly HttpClient Http = new HttpClient();
+        Task loading;
         public Uri UriSource { get; set; }
-        public void SetSource(Stream streamSource) { }
+
+        // Fetches UriSource once, for every Image that shows this bitmap; HttpClient honours http_proxy.
+        internal Task Load() => loading ??= Fetch();
+
+        async Task Fetch() => SetSource(new MemoryStream(await Http.GetByteArrayAsync(UriSource)));
+
+        public void SetSource(Stream streamSource) => Bitmap = SKBitmap.Decode(streamSource) ?? throw new InvalidDataException("The stream holds no picture.");
     }
 
     public class WriteableBitmap : BitmapSource
