@@ -1,10 +1,12 @@
 // Stand-in for Silverlight for Windows Phone 7's imaging (System.Windows.Media, its Imaging) and for
 // XNA's media library (Microsoft.Xna.Framework.Media), only as far as src/ uses them.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
 using System.Threading.Tasks;
 using System.Windows;
+using System.Windows.Controls;
 using SkiaSharp;
 
 namespace System.Windows.Media
@@ -45,22 +47,83 @@ namespace System.Windows.Media.Imaging
 
     public class WriteableBitmap : BitmapSource
     {
-        public WriteableBitmap(int pixelWidth, int pixelHeight) { }
-        public WriteableBitmap(UIElement element, Transform transform) { }
-        public void Render(UIElement element, Transform transform) { }
-        public void Invalidate() { }
+        readonly List<FrameworkElement> rendered = new List<FrameworkElement>();
+
+        public WriteableBitmap(int pixelWidth, int pixelHeight)
+        {
+            Bitmap = new SKBitmap(pixelWidth, pixelHeight);
+            Bitmap.Erase(SKColors.Transparent);
+        }
+
+        // The element as it is now, at its pixel size.
+        public WriteableBitmap(UIElement element, Transform transform) : this((int)((FrameworkElement)element).Width, (int)((FrameworkElement)element).Height)
+        {
+            Render(element, transform);
+            Invalidate();
+        }
+
+        // Drawn, at its own coordinates, when Invalidate() is next called.
+        public void Render(UIElement element, Transform transform) => rendered.Add((FrameworkElement)element);
+
+        public void Invalidate()
+        {
+            using var canvas = new SKCanvas(Bitmap);
+            foreach (var element in rendered) Draw(canvas, element, SKRect.Create(Size(element.Width, Bitmap.Width), Size(element.Height, Bitmap.Height)));
+            rendered.Clear();
+        }
+
+        static float Size(double size, float room) => (float)(double.IsNaN(size) ? room : size);
+
+        // The phone's renderer, plainly: an Image draws its Source by its Stretch; a Panel its background
+        // brush, then each child at its Margin; a collapsed element nothing.
+        static void Draw(SKCanvas canvas, FrameworkElement element, SKRect box)
+        {
+            if (element.Visibility == Visibility.Collapsed) return;
+            canvas.Save();
+            canvas.ClipRect(box);
+            if (element is Image { Source: BitmapSource { Bitmap: not null } source } image) Draw(canvas, source.Bitmap, box, image.Stretch);
+            if (element is Panel panel)
+            {
+                if (panel.Background is ImageBrush { ImageSource: BitmapSource { Bitmap: not null } brush }) Draw(canvas, brush.Bitmap, box, Stretch.Fill);
+                foreach (FrameworkElement child in panel.Children)
+                    Draw(canvas, child, SKRect.Create(box.Left + (float)child.Margin.Left, box.Top + (float)child.Margin.Top, Size(child.Width, box.Width), Size(child.Height, box.Height)));
+            }
+            canvas.Restore();
+        }
+
+        static void Draw(SKCanvas canvas, SKBitmap bitmap, SKRect box, Stretch stretch)
+        {
+            float scaleX = box.Width / bitmap.Width, scaleY = box.Height / bitmap.Height;
+            if (stretch == Stretch.None) scaleX = scaleY = 1;
+            if (stretch == Stretch.Uniform) scaleX = scaleY = Math.Min(scaleX, scaleY);
+            if (stretch == Stretch.UniformToFill) scaleX = scaleY = Math.Max(scaleX, scaleY);
+            float width = bitmap.Width * scaleX, height = bitmap.Height * scaleY;
+            canvas.DrawBitmap(bitmap, SKRect.Create(box.MidX - width / 2, box.MidY - height / 2, width, height));
+        }
     }
 
     public static class Extensions
     {
-        public static void SaveJpeg(this WriteableBitmap bitmap, Stream targetStream, int targetWidth, int targetHeight, int orientation, int quality) { }
+        // The bitmap's pixels, at the width and height given, as a JPEG of that quality.
+        public static void SaveJpeg(this WriteableBitmap bitmap, Stream targetStream, int targetWidth, int targetHeight, int orientation, int quality)
+        {
+            using var target = new SKBitmap(targetWidth, targetHeight);
+            using (var canvas = new SKCanvas(target)) canvas.DrawBitmap(bitmap.Bitmap, SKRect.Create(targetWidth, targetHeight));
+            target.Encode(targetStream, SKEncodedImageFormat.Jpeg, quality);
+        }
     }
 }
 
 namespace Microsoft.Xna.Framework.Media
 {
+    // The phone's picture library: its Saved Pictures are a folder of that name in the user's data folder.
     public class MediaLibrary
     {
-        public void SavePicture(string name, Stream source) { }
+        public void SavePicture(string name, Stream source)
+        {
+            var folder = Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "Saved Pictures"));
+            using var file = File.Create(Path.Combine(folder.FullName, name));
+            source.CopyTo(file);
+        }
     }
 }

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Threading.Tasks;
 
 namespace Microsoft.Phone.Shell
 {
@@ -63,7 +64,15 @@ namespace Microsoft.Phone.Tasks
     public class PhotoChooserTask
     {
         public event EventHandler<PhotoResult> Completed;
-        public void Show() { }
+
+        // The phone's photo picker: asks on the host's input for a photo's path; an empty answer cancels.
+        public async void Show()
+        {
+            await Task.Yield();
+            Console.WriteLine("PhotoChooserTask: the path of a photo (empty to cancel)?");
+            var path = Console.ReadLine();
+            Completed?.Invoke(this, string.IsNullOrEmpty(path) ? new PhotoResult { TaskResult = TaskResult.Cancel } : new PhotoResult { TaskResult = TaskResult.OK, ChosenPhoto = File.OpenRead(path) });
+        }
     }
 
     public class EmailComposeTask
