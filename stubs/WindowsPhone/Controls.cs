@@ -141,7 +141,7 @@ namespace Microsoft.Phone.Controls
                 if (!failed.Handled) throw failed.Exception;
                 return false;
             }
-            var type = assembly.GetType(XDocument.Load(xaml).Root.Attribute(XNamespace.Get("http://schemas.microsoft.com/winfx/2006/xaml") + "Class").Value);
+            var type = assembly.GetType(XDocument.Load(xaml).Root.Attribute(Application.X + "Class").Value);
             if (current != null) backStack.Push(current);
             Show(new NavigationEventArgs(Activator.CreateInstance(type), source));
             return true;

@@ -27,7 +27,7 @@ namespace System.Windows
             return args.Handled;
         }
 
-        static readonly XNamespace X = "http://schemas.microsoft.com/winfx/2006/xaml";
+        internal static readonly XNamespace X = "http://schemas.microsoft.com/winfx/2006/xaml";
 
         // Reads the XAML embedded in the component's assembly under the URI's path into the component.
         public static void LoadComponent(object component, Uri resourceLocator)
