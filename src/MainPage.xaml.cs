@@ -112,14 +112,15 @@ namespace Avatar_Downloader
             if (main.SelectedIndex == 0)
             {
                 //if radiobutton1 is selected
-                if (av == 1)
+                if (av == 1 && image1.Visibility == Visibility.Visible)
                 {
                     //copy image to storable memory
                     WriteableBitmap WBimg = new WriteableBitmap(image1, null);
-                    // Each save overwrites the single "bmp" entry in page state. The value read
-                    // back is the same bitmap object just stored.
+                    // Each save passes the bitmap through the "bmp" entry in page state, then
+                    // removes it: state that holds a bitmap can't be kept when the app is tombstoned.
                     PhoneApplicationService.Current.State["bmp"] = WBimg;
                     WriteableBitmap Simg = PhoneApplicationService.Current.State["bmp"] as WriteableBitmap;
+                    PhoneApplicationService.Current.State.Remove("bmp");
                     // The element now shows its own snapshot instead of the downloaded
                     // BitmapImage.
                     image1.Source = Simg;
@@ -139,12 +140,13 @@ namespace Avatar_Downloader
                 }
 
                 //if radiobutton2 is selected
-                if (av == 2)
+                if (av == 2 && image2.Visibility == Visibility.Visible)
                 {
                     //copy image to storable memory
                     WriteableBitmap WBimg = new WriteableBitmap(image2, null);
                     PhoneApplicationService.Current.State["bmp"] = WBimg;
                     WriteableBitmap Simg = PhoneApplicationService.Current.State["bmp"] as WriteableBitmap;
+                    PhoneApplicationService.Current.State.Remove("bmp");
                     image2.Source = Simg;
 
                     //save image to mediatecentre
@@ -158,12 +160,13 @@ namespace Avatar_Downloader
                 }
 
                 //if radiobutton3 is selected
-                if (av == 3)
+                if (av == 3 && image3.Visibility == Visibility.Visible)
                 {
                     //copy image to storable memory
                     WriteableBitmap WBimg = new WriteableBitmap(image3, null);
                     PhoneApplicationService.Current.State["bmp"] = WBimg;
                     WriteableBitmap Simg = PhoneApplicationService.Current.State["bmp"] as WriteableBitmap;
+                    PhoneApplicationService.Current.State.Remove("bmp");
                     image3.Source = Simg;
 
                     //save image to mediatecentre

@@ -78,8 +78,18 @@ namespace Avatar_Downloader.Tests
         public void SaveWritesTheChosenPictureToSavedPictures(string choice, string file, int width, int height)
         {
             var data = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-            Assert.Contains("MessageBox: Image Saved...\n", Phone.Run("type textBox1 PixelFox\n" + choice + "tap button1\nappbar 0\n", proxy: proxy, dataHome: data).Screen);
+            var run = Phone.Run("type textBox1 PixelFox\n" + choice + "tap button1\nappbar 0\ndeactivate\n", proxy: proxy, dataHome: data);
+            Assert.Contains("MessageBox: Image Saved...\n", run.Screen);
+            Assert.Equal(0, run.ExitCode);
             AssertJpeg(Path.Combine(data, "Saved Pictures", file), width, height, width / 2, height / 2);
+        }
+
+        [Fact]
+        public void SaveAfterChoosingAnotherPictureSavesNothing()
+        {
+            var data = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Assert.Equal(0, Phone.Run("type textBox1 PixelFox\ntap radioButton1\ntap button1\ntap radioButton2\nappbar 0\n", proxy: proxy, dataHome: data).ExitCode);
+            Assert.False(Directory.Exists(Path.Combine(data, "Saved Pictures")));
         }
 
         [Theory]

@@ -55,8 +55,8 @@ namespace System.Windows.Media.Imaging
             Bitmap.Erase(SKColors.Transparent);
         }
 
-        // The element as it is now, at its pixel size.
-        public WriteableBitmap(UIElement element, Transform transform) : this((int)((FrameworkElement)element).Width, (int)((FrameworkElement)element).Height)
+        // The element as it is now, at its pixel size; a collapsed element has none.
+        public WriteableBitmap(UIElement element, Transform transform) : this(Extent(element, ((FrameworkElement)element).Width), Extent(element, ((FrameworkElement)element).Height))
         {
             Render(element, transform);
             Invalidate();
@@ -71,6 +71,8 @@ namespace System.Windows.Media.Imaging
             foreach (var element in rendered) Draw(canvas, element, SKRect.Create(Size(element.Width, Bitmap.Width), Size(element.Height, Bitmap.Height)));
             rendered.Clear();
         }
+
+        static int Extent(UIElement element, double size) => element.Visibility == Visibility.Collapsed ? 0 : (int)size;
 
         static float Size(double size, float room) => (float)(double.IsNaN(size) ? room : size);
 

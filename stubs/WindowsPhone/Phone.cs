@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Threading.Tasks;
 
 namespace Microsoft.Phone.Shell
@@ -27,7 +28,12 @@ namespace Microsoft.Phone.Shell
         // What the phone does to the application, from the host.
         public void Launch() => Launching?.Invoke(this, new LaunchingEventArgs());
         public void Activate() => Activated?.Invoke(this, new ActivatedEventArgs());
-        public void Deactivate() => Deactivated?.Invoke(this, new DeactivatedEventArgs());
+        public void Deactivate()
+        {
+            Deactivated?.Invoke(this, new DeactivatedEventArgs());
+            // Tombstoning keeps State by serializing it.
+            foreach (var value in State.Values) new DataContractSerializer(value.GetType()).WriteObject(Stream.Null, value);
+        }
         public void Close() => Closing?.Invoke(this, new ClosingEventArgs());
     }
 
