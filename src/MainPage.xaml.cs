@@ -237,11 +237,11 @@ namespace Avatar_Downloader
                 image1.Visibility = Visibility.Visible; image2.Visibility = Visibility.Collapsed; image3.Visibility = Visibility.Collapsed;
 
                 //load image into app
-                string alampurl1 = "http://avatar.xboxlive.com/avatar/" + USER + "/avatar-body.png";
+                string avatarUrl1 = "http://avatar.xboxlive.com/avatar/" + USER + "/avatar-body.png";
                 // The tag is placed into the path exactly as typed. An empty tag still produces a
                 // request, which then reports through ImageFailed.
                 BitmapImage myBitmapImage1 = new BitmapImage();
-                myBitmapImage1.UriSource = new Uri(alampurl1, UriKind.Absolute);
+                myBitmapImage1.UriSource = new Uri(avatarUrl1, UriKind.Absolute);
                 image1.Stretch = Stretch.Fill;
                 // Setting Source starts an asynchronous download. The result arrives in
                 // image1_ImageOpened or image1_ImageFailed.
@@ -255,9 +255,9 @@ namespace Avatar_Downloader
                 image1.Visibility = Visibility.Collapsed; image2.Visibility = Visibility.Visible; image3.Visibility = Visibility.Collapsed;
 
                 //load image into app
-                string alampurl2 = "http://avatar.xboxlive.com/avatar/" + USER + "/avatarpic-l.png";
+                string avatarUrl2 = "http://avatar.xboxlive.com/avatar/" + USER + "/avatarpic-l.png";
                 BitmapImage myBitmapImage2 = new BitmapImage();
-                myBitmapImage2.UriSource = new Uri(alampurl2, UriKind.Absolute);
+                myBitmapImage2.UriSource = new Uri(avatarUrl2, UriKind.Absolute);
                 image2.Stretch = Stretch.Fill;
                 image2.Source = myBitmapImage2;
             }
@@ -269,19 +269,19 @@ namespace Avatar_Downloader
                 image1.Visibility = Visibility.Collapsed; image2.Visibility = Visibility.Collapsed; image3.Visibility = Visibility.Visible;
 
                 //load image into app
-                string alampurl3 = "http://avatar.xboxlive.com/avatar/" + USER + "/avatarpic-s.png";
+                string avatarUrl3 = "http://avatar.xboxlive.com/avatar/" + USER + "/avatarpic-s.png";
                 BitmapImage myBitmapImage3 = new BitmapImage();
-                myBitmapImage3.UriSource = new Uri(alampurl3, UriKind.Absolute);
+                myBitmapImage3.UriSource = new Uri(avatarUrl3, UriKind.Absolute);
                 image3.Stretch = Stretch.Fill;
                 image3.Source = myBitmapImage3;
             }
 
             //load image into app
-            string alampurl4 = "http://avatar.xboxlive.com/avatar/" + USER + "/avatar-body.png";
+            string avatarUrl4 = "http://avatar.xboxlive.com/avatar/" + USER + "/avatar-body.png";
             // The wallpaper preview always uses the full body image, whatever av is, including 0
             // before any radio button is checked.
             BitmapImage myBitmapImage4 = new BitmapImage();
-            myBitmapImage4.UriSource = new Uri(alampurl4, UriKind.Absolute);
+            myBitmapImage4.UriSource = new Uri(avatarUrl4, UriKind.Absolute);
             // UniformToFill keeps the aspect ratio and crops overflow, unlike Fill used for the
             // single images above.
             image5_preview.Stretch = Stretch.UniformToFill;
